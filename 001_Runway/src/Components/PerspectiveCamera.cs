@@ -157,11 +157,12 @@ namespace Runway.Components
 
             Matrix targetTranslation = Matrix.CreateTranslation(this.CameraTargetPosition);
             Matrix cameraTranslation = Matrix.CreateTranslation(this.CameraPosition);
-            // scaleValue is 0 until the first wheel event, and this check skips scaling in that
-            // case.
+            // scaleValue is 0 unless a wheel event came since the last update; it is applied once
+            // and cleared, so one notch zooms once.
             if (scaleValue != 0.0f)
             {
                 cameraTranslation *= Matrix.CreateScale(scaleValue);
+                scaleValue = 0.0f;
             }
 
             if (this.Renderer.Capture)

@@ -50,8 +50,9 @@ namespace Runway.Content
         /// <param name="eventSource">The event source</param>
         public void Initialize(IEventSource eventSource)
         {
-            // This only stores the event source and subscribes to none of its events.
+            // Stores the event source and records each error it raises.
             EventSource = eventSource;
+            eventSource.ErrorRaised += (sender, e) => errors.Add(e.Message);
         }
 
         /// <summary>

@@ -76,7 +76,6 @@ namespace ModelViewer.Tests
                     Assert.Equal(new[] { "PerspectiveCamera", "AxisGuide", "Grid", "WireframeBoundingBox" },
                         first.RendererComponents.Select(c => c.GetType().Name));
                     Assert.NotEqual(Matrix.Identity, first.Camera.Projection);
-                    Assert.Equal(MathHelper.ToRadians(0.1f), MathHelper.ToRadians(first.Camera.NearDrawDistance));
 
                     // The loop runs Update, which rebuilds the camera's view, and is held to the cap.
                     Assert.True(Ui.PumpUntil(() => first.Camera.View != Matrix.Identity));

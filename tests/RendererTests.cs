@@ -17,10 +17,10 @@ namespace ModelViewer.Tests
 {
     public class RendererTests
     {
-        static readonly string TwoBoxes = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "TwoBoxes.x");
+        internal static readonly string TwoBoxes = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "TwoBoxes.x");
 
         /// <summary>A ModelRenderer filling a shown form, as a host program places it.</summary>
-        static void WithRenderer(Action<Form, ModelRenderer> body)
+        internal static void WithRenderer(Action<Form, ModelRenderer> body)
         {
             Ui.Run(() =>
             {
@@ -38,7 +38,7 @@ namespace ModelViewer.Tests
         }
 
         /// <summary>Builds and loads a model as RunwayExample does.</summary>
-        static Model LoadModel(ModelRenderer renderer, string file)
+        internal static Model LoadModel(ModelRenderer renderer, string file)
         {
             var builder = new ContentBuilder();
             builder.AddContent(file, "Model", null, "ModelProcessor");

@@ -104,9 +104,9 @@ namespace ModelViewer.Platform
         public static ShaderLibrary ShaderLibraryBrowser { get; set; }
 
         /// <summary>
-        /// Setting a model also registers one ModelMesh resource per mesh, keyed by mesh name. Two
-        /// meshes with the same name, or setting a model whose mesh names are already registered,
-        /// makes SessionResources.Add throw.
+        /// Setting a model also registers one ModelMesh resource per mesh, keyed by mesh name; a
+        /// mesh name already registered, as on a rebuild, is not added again. Two meshes with the
+        /// same name in one model share the first one's entry.
         /// </summary>
         public static Model Model
         {
@@ -118,6 +118,9 @@ namespace ModelViewer.Platform
 
                 foreach (var mesh in model.Meshes)
                 {
+                    if (SessionResources.ContainsKey(mesh.Name))
+                        continue;
+
                     var res = new SessionResource<ModelMesh>(mesh.Name, String.Empty);
                     res.Value = mesh;
                     // Meshes come from the built model and have no source file of their own.
@@ -140,15 +143,16 @@ namespace ModelViewer.Platform
         #region Functions
 
         /// <summary>
-        /// Rebuilds every session resource at once; the builder is cleared first so entries from an
-        /// earlier build are not compiled again.
+        /// Rebuilds every session resource whose EnableBuild is set at once; the builder is cleared
+        /// first so entries from an earlier build are not compiled again.
         /// </summary>
         public static void BuildContent()
         {
             ContentBuilder.Clear();
 
             foreach (var item in SessionResources.Values)
-                ContentBuilder.AddContent(item.Filename, item.Name, item.ContentImporter, item.ContentProcessor);
+                if (item.EnableBuild)
+                    ContentBuilder.AddContent(item.Filename, item.Name, item.ContentImporter, item.ContentProcessor);
 
             if (ContentBuilder.Build())
             {

@@ -8,7 +8,7 @@ namespace ModelViewer.Platform
     /// Base for a loaded session item; subclasses fix the Type, which drives the processor choice
     /// and list filtering.
     /// </summary>
-    public abstract class SessionResource : INotifyPropertyChanged
+    public abstract partial class SessionResource : INotifyPropertyChanged
     {
         #region Constructors / destructors.
 

@@ -48,6 +48,11 @@ namespace ModelViewer.Platform.Controls
             }
         }
 
+        private void buildAllButton_Click(object sender, RoutedEventArgs e)
+        {
+            ModelManager.BuildContent();
+        }
+
         /// <summary>
         /// Accepted is left at its default for entries whose Value is null. Meshes go under the
         /// Model node and everything else under Resources.

@@ -29,9 +29,9 @@ namespace ModelViewer.Platform.Controls
             AddNewShaderType addDialog = new AddNewShaderType();
             addDialog.ShowDialog();
 
-            // Only a confirmed MeshShader choice adds a shader; other types and cancelling add
+            // Only a confirmed BasicEffect choice adds a shader; other types and cancelling add
             // nothing.
-            if (addDialog.DialogResult == true && addDialog.ShaderType == ShaderType.MeshShader)
+            if (addDialog.DialogResult == true && addDialog.ShaderType == ShaderType.BasicEffect)
             {
                 BasicEffectShader newShader = new BasicEffectShader(ModelManager.ModelRenderer.GraphicsDevice);
                 // The name comes from the current count plus one, so with three shaders the new

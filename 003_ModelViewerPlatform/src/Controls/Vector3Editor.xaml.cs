@@ -26,7 +26,21 @@ namespace ModelViewer.Platform.Controls
 
         public static void OnVectorPropertyChanged(DependencyObject o, DependencyPropertyChangedEventArgs e)
         {
+            Vector3Editor editor = (Vector3Editor)o;
+            Vector3 vector = (Vector3)e.NewValue;
+            editor.xBox.Text = vector.X.ToString();
+            editor.yBox.Text = vector.Y.ToString();
+            editor.zBox.Text = vector.Z.ToString();
+        }
 
+        /// <summary>
+        /// Sets Vector from the three boxes once each holds a number.
+        /// </summary>
+        private void box_LostFocus(object sender, RoutedEventArgs e)
+        {
+            float x, y, z;
+            if (float.TryParse(xBox.Text, out x) && float.TryParse(yBox.Text, out y) && float.TryParse(zBox.Text, out z))
+                Vector = new Vector3(x, y, z);
         }
     }
 }

@@ -18,7 +18,7 @@ namespace Microsoft.Xna.Framework.Content
         public ContentLoadException(string message, Exception innerException) : base(message, innerException) { }
     }
 
-    public class ContentManager : IDisposable
+    public class ContentManager
     {
         private readonly Dictionary<string, object> loadedAssets = new Dictionary<string, object>();
 
@@ -49,8 +49,6 @@ namespace Microsoft.Xna.Framework.Content
                 throw new ContentLoadException("Error loading \"" + assetName + "\". It is not a " + typeof(T).Name + ".");
             return (T)asset;
         }
-
-        public void Dispose() { loadedAssets.Clear(); }
 
         private static object Read(Type type, byte[] data, GraphicsDevice device, string assetName)
         {

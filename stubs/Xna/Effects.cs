@@ -39,7 +39,6 @@ namespace Microsoft.Xna.Framework.Graphics
 
         internal EffectParameterCollection(IEnumerable<string> names) { parameters = names.Select(n => new EffectParameter(n)).ToList(); }
 
-        public int Count { get { return parameters.Count; } }
         public IEnumerator<EffectParameter> GetEnumerator() { return parameters.GetEnumerator(); }
         IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
     }
@@ -66,7 +65,7 @@ namespace Microsoft.Xna.Framework.Graphics
         public EffectPassCollection Passes { get; private set; }
     }
 
-    public class Effect : IDisposable
+    public class Effect
     {
         private static readonly string[] Modifiers = { "uniform", "extern", "shared", "const", "volatile" };
 
@@ -93,7 +92,6 @@ namespace Microsoft.Xna.Framework.Graphics
 
         public void Begin() { }
         public void End() { }
-        public void Dispose() { }
 
         /// <summary>Names declared outside every block that are neither functions, structs, techniques nor statics.</summary>
         private static IEnumerable<string> GlobalNames(string source)

@@ -46,8 +46,6 @@ namespace ModelViewer.Tests
             return new ContentManager(renderer.Services, builder.OutputDirectory).Load<Model>("Model");
         }
 
-        static float Distance(Vector3 v) { return v.Length(); }
-
         static void Raise(Control control, string method, MouseButtons button, int delta)
         {
             typeof(Control).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic)
@@ -153,7 +151,7 @@ namespace ModelViewer.Tests
                 // The right box reaches farthest: |(20, 1, 0)| + radius.
                 float r = (float)(Math.Sqrt(401) + Math.Sqrt(12));
                 Vector3 expected = new Vector3(2 * r, 2 * r, 2 * r);
-                Assert.True(Distance(renderer.Camera.CameraPosition - expected) < 1e-3f, renderer.Camera.CameraPosition.ToString());
+                Assert.True((renderer.Camera.CameraPosition - expected).Length() < 1e-3f, renderer.Camera.CameraPosition.ToString());
                 Grid grid = renderer.RendererComponents.OfType<Grid>().Single();
                 Assert.Equal(40, grid.Length);
                 Assert.Equal(40, grid.Height);
@@ -196,10 +194,10 @@ namespace ModelViewer.Tests
             {
                 Camera camera = renderer.Camera;
                 Ui.PumpUntil(() => false, 100);
-                float before = Distance(camera.CameraPosition);
+                float before = camera.CameraPosition.Length();
                 Raise(renderer, "OnMouseWheel", MouseButtons.None, 120);
                 Ui.PumpUntil(() => false, 300);
-                Assert.Equal(before * 0.8f, Distance(camera.CameraPosition), 3);
+                Assert.Equal(before * 0.8f, camera.CameraPosition.Length(), 3);
             });
         }
 
@@ -223,7 +221,7 @@ namespace ModelViewer.Tests
                     Vector3 after = camera.CameraPosition;
                     Assert.NotEqual(before, after);
                     Assert.Equal(before.Y, after.Y, 3);
-                    Assert.Equal(Distance(before), Distance(after), 3);
+                    Assert.Equal(before.Length(), after.Length(), 3);
                 }
                 finally
                 {

@@ -68,6 +68,7 @@ namespace Microsoft.Xna.Framework.Graphics
     public class Effect
     {
         private static readonly string[] Modifiers = { "uniform", "extern", "shared", "const", "volatile" };
+        private static readonly string[] NonParameters = { "static", "struct", "technique", "technique10", "typedef" };
 
         internal Effect(GraphicsDevice graphicsDevice, IEnumerable<string> parameterNames)
         {
@@ -106,7 +107,7 @@ namespace Microsoft.Xna.Framework.Graphics
                 {
                     string declaration = Regex.Split(statement.ToString(), @"[=:<\[]")[0];
                     string[] words = Regex.Matches(declaration, @"\w+").Cast<Match>().Select(m => m.Value).Where(w => !Modifiers.Contains(w)).ToArray();
-                    if (words.Length >= 2 && !declaration.Contains("(") && !new[] { "static", "struct", "technique", "technique10", "typedef" }.Contains(words[0]))
+                    if (words.Length >= 2 && !declaration.Contains("(") && !NonParameters.Contains(words[0]))
                         names.Add(words[words.Length - 1]);
                     statement.Clear();
                 }

@@ -43,8 +43,6 @@ namespace ModelViewer.Platform
             ModelRenderer = new ModelRenderer();
             ModelRenderer.Width = 640;
             ModelRenderer.Height = 480;
-            // Lets a viewport resize rebuild the back buffer at the new size.
-            ModelRenderer.ResetGraphicsDeviceOnResize = true;
             ModelRenderer.Initialized += new EventHandler(ModelRenderer_Initialized);
 
             ModelExplorer = new ModelExplorer();

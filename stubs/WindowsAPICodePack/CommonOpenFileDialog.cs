@@ -35,7 +35,6 @@ namespace Microsoft.WindowsAPICodePack.Dialogs
             var dialog = new Microsoft.Win32.OpenFileDialog
             {
                 Title = Title,
-                AddExtension = AddToMostRecentlyUsedList,
                 CheckFileExists = EnsureFileExists,
                 Filter = string.Join("|", Filters.Select(f => f.DisplayName + "|" + f.Extensions.Replace(',', ';')))
             };

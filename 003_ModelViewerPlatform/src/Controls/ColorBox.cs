@@ -51,6 +51,7 @@ namespace ModelViewer.Platform.Controls
         private void PART_Border_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
             QUAVELIX.Windows.Presentation.ColorPickerDialog dlg = new QUAVELIX.Windows.Presentation.ColorPickerDialog();
+            dlg.StartingColor = Color;
             dlg.ShowDialog();
             // Cancelling or closing the dialog leaves Color unchanged.
             if (dlg.DialogResult == true)

@@ -59,7 +59,8 @@ namespace ModelViewer.Tests
             {
                 using (var form = new Form { ClientSize = new System.Drawing.Size(320, 240) })
                 {
-                    var first = new ModelRenderer { Dock = DockStyle.Left, Width = 160 };
+                    // The cap is set before the control is created, as a host program or designer sets it.
+                    var first = new ModelRenderer { Dock = DockStyle.Left, Width = 160, MaximumFramesPerSecond = 10 };
                     var second = new ModelRenderer { Dock = DockStyle.Fill };
                     bool initialized = false;
                     first.Initialized += (s, e) => initialized = true;
@@ -67,6 +68,7 @@ namespace ModelViewer.Tests
                     form.Controls.Add(second);
                     form.Show();
                     Assert.True(Ui.PumpUntil(() => initialized));
+                    Assert.Equal(10, first.MaximumFramesPerSecond);
 
                     Assert.Same(first.GraphicsDevice, second.GraphicsDevice);
                     var service = (IGraphicsDeviceService)first.Services.GetService(typeof(IGraphicsDeviceService));
@@ -77,7 +79,6 @@ namespace ModelViewer.Tests
 
                     // The loop runs Update, which rebuilds the camera's view, and is held to the cap.
                     Assert.True(Ui.PumpUntil(() => first.Camera.View != Matrix.Identity));
-                    first.MaximumFramesPerSecond = 10;
                     Ui.PumpUntil(() => false, 200);
                     var counter = new FrameCounter(first);
                     first.RendererComponents.Add(counter);
@@ -159,7 +160,7 @@ namespace ModelViewer.Tests
         }
 
         [Fact]
-        public void DefaultLightingTurnsOnTheEffectsLights()
+        public void ShaderCarriesItsSettingsAndItsParameters()
         {
             WithRenderer((form, renderer) =>
             {
@@ -171,7 +172,32 @@ namespace ModelViewer.Tests
                 Assert.True(effect.LightingEnabled);
                 Assert.True(effect.DirectionalLight0.Enabled && effect.DirectionalLight1.Enabled && effect.DirectionalLight2.Enabled);
                 Assert.Equal(new Vector3(1, 0, 0), effect.DiffuseColor);
+
+                // A parameter keeps its shader, and its value reads the same through the shader's list.
+                shader.Parameters.Add(new FloatParameter("Glow", 2f, shader));
+                ShaderParameter listed = shader.Parameters[0];
+                Assert.Same(shader, listed.ParentShader);
+                Assert.Equal(2f, listed.Value);
+                listed.Value = 3f;
+                Assert.Equal(3f, ((FloatParameter)listed).Value);
             });
+        }
+
+        class FloatParameter : ShaderParameter<float>
+        {
+            public FloatParameter(string name, float value, Shader owner) : base(name, value, owner) { }
+        }
+
+        [Fact]
+        public void GridLinesSpanItsLengthAndHeight()
+        {
+            var grid = new Grid(null) { Length = 40, Height = 20, LengthSegments = 4, HeightSegments = 4 };
+            foreach (string lines in new[] { "GenerateXGridLines", "GenerateZGridLines" })
+            {
+                var vertices = (VertexPositionColor[])typeof(Grid).GetMethod(lines, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid, null);
+                Assert.Equal(new[] { -20f, 20f }, new[] { vertices.Min(v => v.Position.X), vertices.Max(v => v.Position.X) });
+                Assert.Equal(new[] { -10f, 10f }, new[] { vertices.Min(v => v.Position.Z), vertices.Max(v => v.Position.Z) });
+            }
         }
 
         [Fact]

@@ -176,7 +176,7 @@ namespace Runway
             //Reset devices presentation parameters
             presentationParams = new PresentationParameters
             {
-                AutoDepthStencilFormat = DepthFormat.Depth24,
+                AutoDepthStencilFormat = PreferredDepthStencilFormat,
                 BackBufferFormat = PreferredBackBufferFormat,
                 BackBufferHeight = PreferredBackBufferHeight,
                 BackBufferWidth = PreferredBackBufferWidth,

@@ -42,6 +42,19 @@ namespace Runway
 
             //By default, the renderer's GraphicsDevice will be gray
             RendererBackground = Color.Gray;
+
+            //By default, the renderer runs unlimited frames (a value of 0)
+            MaximumFramesPerSecond = 0;
+
+            //AntiAliasing will boost quality but slow performance
+            //Default anti aliasing values are Quality off, EnableAntiAliasing off
+            AntiAliasingQuality = 0; //No MSAA multi-sampling
+            AntiAliasingType = MultiSampleType.None;
+            EnableAntiAliasing = false;
+
+            //Set the preferred format of the depth buffer (z buffer) to a 24 bit depth buffer
+            //https://msdn.microsoft.com/en-us/library/windows/desktop/bb173059(v=vs.85).aspx
+            PreferredDepthStencilFormat = DepthFormat.Depth24;
             // The handler reads Camera, so a Camera must be assigned before the first resize
             // outside design mode.
             this.SizeChanged += this.Renderer_SizeChanged;
@@ -88,21 +101,8 @@ namespace Runway
         /// </summary>
         protected virtual void Initialize()
         {
-            //By default, the renderer runs unlimited frames (a value of 0)
-            MaximumFramesPerSecond = 0;
-
             //For Windows Forms controls, should probably always be true
             ResetGraphicsDeviceOnResize = true;
-
-            //AntiAliasing will boost quality but slow performance
-            //Default anti aliasing values are Quality off, EnableAntiAliasing off
-            AntiAliasingQuality = 0; //No MSAA multi-sampling
-            AntiAliasingType = MultiSampleType.None;
-            EnableAntiAliasing = false;
-
-            //Set the preferred format of the depth buffer (z buffer) to a 24 bit depth buffer
-            //https://msdn.microsoft.com/en-us/library/windows/desktop/bb173059(v=vs.85).aspx
-            PreferredDepthStencilFormat = DepthFormat.Depth24;
 
             //Performing any XNA or shader-related tasks must take place in
             //the BackgroundWorker; if interaction with the GraphicsDevice is attempted before
@@ -459,21 +459,23 @@ namespace Runway
                         // Presenting into this control's Handle shows the back buffer region that
                         // matches the client area.
                         GraphicsDevice.Present(viewport, null, Handle);
-
-                        //Kick off a redraw.  This must fire for the renderer to continuously
-                        //display graphics.
-                        DrawInvokeWorker.RunWorkerAsync(MaximumFramesPerSecond);
                     }
                     catch
                     { }
                 }
+
+                //Kick off a redraw.  This must fire for the renderer to continuously
+                //display graphics, also after a failed Present or while the device is lost.
+                //A paint of the system's own can come while the worker still runs.
+                if (graphicsService != null && !DrawInvokeWorker.IsBusy)
+                    DrawInvokeWorker.RunWorkerAsync(MaximumFramesPerSecond);
             }
             //If the designer is being used, simply draw the blue color and not any graphics
             else
             {
                 // In the designer there is no device, so a plain fill stands in for the rendered
                 // scene.
-                System.Drawing.Graphics g = CreateGraphics();
+                System.Drawing.Graphics g = e.Graphics;
                 using (System.Drawing.SolidBrush b = new System.Drawing.SolidBrush(System.Drawing.Color.CornflowerBlue))
                 {
                     g.FillRectangle(b, ClientRectangle);

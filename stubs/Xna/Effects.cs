@@ -65,7 +65,7 @@ namespace Microsoft.Xna.Framework.Graphics
         public EffectPassCollection Passes { get; private set; }
     }
 
-    public class Effect
+    public class Effect : IDisposable
     {
         private static readonly string[] Modifiers = { "uniform", "extern", "shared", "const", "volatile" };
         private static readonly string[] NonParameters = { "static", "struct", "technique", "technique10", "typedef" };
@@ -93,6 +93,7 @@ namespace Microsoft.Xna.Framework.Graphics
 
         public void Begin() { }
         public void End() { }
+        public void Dispose() { }
 
         /// <summary>Names declared outside every block that are neither functions, structs, techniques nor statics.</summary>
         private static IEnumerable<string> GlobalNames(string source)

@@ -165,9 +165,11 @@ namespace Microsoft.Xna.Framework.Graphics
 
     public struct VertexElement { }
 
-    public class VertexDeclaration
+    public class VertexDeclaration : IDisposable
     {
         public VertexDeclaration(GraphicsDevice graphicsDevice, VertexElement[] elements) { Elements = elements; }
+
+        public void Dispose() { }
 
         internal VertexElement[] Elements { get; private set; }
     }

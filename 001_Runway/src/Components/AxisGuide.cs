@@ -93,6 +93,8 @@ namespace Runway.Components
                     pass.End();
                 }
                 effect.End();
+                effect.Dispose();
+                vertexDeclaration.Dispose();
             }
 
             base.Draw();

@@ -116,7 +116,7 @@ namespace Runway.Components
             if (Enabled)
             {
                 // A new effect and vertex declaration are built on every frame from the renderer's
-                // current device.
+                // current device, and disposed once the frame is drawn.
                 BasicEffect effect = new BasicEffect(Renderer.GraphicsDevice, null);
                 VertexDeclaration basicEffectVertexDeclaration = new VertexDeclaration(Renderer.GraphicsDevice, VertexPositionColor.VertexElements);
                 VertexPositionColor[] linePositions = GenerateXGridLines();
@@ -141,6 +141,8 @@ namespace Runway.Components
                     pass.End();
                 }
                 effect.End();
+                effect.Dispose();
+                basicEffectVertexDeclaration.Dispose();
             }
             base.Draw();
         }
@@ -152,12 +154,12 @@ namespace Runway.Components
             // The lines start from the corner at minus half Length and minus half Height around
             // Position.
             Vector3 linePositionOrigin = new Vector3(this.Position.X - (Length / 2), this.Position.Y, this.Position.Z - (Height / 2));
-            // Integer truncation applies here. Length 100 with 10 segments gives a step of 10, but
-            // Length 25 with 10 segments gives 2, not 2.5.
-            int lineSubDivision = (int)(Length / LengthSegments);
+            // Integer truncation applies here. Height 100 with 10 segments gives a step of 10, but
+            // Height 25 with 10 segments gives 2, not 2.5.
+            int lineSubDivision = (int)(Height / HeightSegments);
             // Two vertices per line plus one extra line. 10 segments gives 22 vertices, which is
             // 11 lines.
-            VertexPositionColor[] gridLineVertexData = new VertexPositionColor[(int)(LengthSegments * 2) + 2];
+            VertexPositionColor[] gridLineVertexData = new VertexPositionColor[(int)(HeightSegments * 2) + 2];
             float[] lineSubDivisionSets = new float[(int)HeightSegments + 1];
 
             int x;
@@ -192,8 +194,8 @@ namespace Runway.Components
             Vector3 linePositionOrigin = new Vector3(this.Position.X - (Length / 2), this.Position.Y, this.Position.Z - (Height / 2));
             // This mirrors GenerateXGridLines with the axes swapped. Offsets step along X, and
             // each line runs along Z.
-            int lineSubDivision = (int)(Height / HeightSegments);
-            VertexPositionColor[] gridLineVertexData = new VertexPositionColor[(int)(HeightSegments * 2) + 2];
+            int lineSubDivision = (int)(Length / LengthSegments);
+            VertexPositionColor[] gridLineVertexData = new VertexPositionColor[(int)(LengthSegments * 2) + 2];
             float[] lineSubDivisionSets = new float[(int)LengthSegments + 1];
 
             int x;
@@ -209,7 +211,7 @@ namespace Runway.Components
                 if (dataArrayIndex == lineSubDivisionSets.Length) break;
 
                 Vector3 lineOrigin = new Vector3(lineSubDivisionSets[dataArrayIndex], 0.0f, 0.0f);
-                Vector3 lineExtent = new Vector3(lineSubDivisionSets[dataArrayIndex], 0.0f, this.Length);
+                Vector3 lineExtent = new Vector3(lineSubDivisionSets[dataArrayIndex], 0.0f, this.Height);
 
                 gridLineVertexData[i] = new VertexPositionColor(linePositionOrigin + lineOrigin, this.GridLineColor);
                 gridLineVertexData[i + 1] = new VertexPositionColor(linePositionOrigin + lineExtent, this.GridLineColor);

@@ -52,7 +52,8 @@ namespace Runway.Components
         {
             if (this.Enabled == true)
             {
-                // The effect and declaration are created again every frame this component draws.
+                // The effect and declaration are created again every frame this component draws,
+                // and disposed once the frame is drawn.
                 effect = new BasicEffect(RendererGraphicsDevice, null);
                 effect.VertexColorEnabled = true;
                 vertexDeclaration = new VertexDeclaration(RendererGraphicsDevice, VertexPositionColor.VertexElements);
@@ -110,6 +111,8 @@ namespace Runway.Components
 
 
                 effect.End();
+                effect.Dispose();
+                vertexDeclaration.Dispose();
             }
 
             base.Draw();

@@ -47,7 +47,7 @@ namespace Runway.Components
                     // Wireframe fill and depth bias are device-wide, so they stay in effect only
                     // between here and the reset after the passes end.
                     this.Renderer.GraphicsDevice.RenderState.FillMode = FillMode.WireFrame;
-                    this.Renderer.GraphicsDevice.RenderState.DepthBias = -0.000001f;
+                    this.Renderer.GraphicsDevice.RenderState.DepthBias = this.DepthBias;
                     
                     effect.DiffuseColor = this.WireColor.ToVector3();
                     effect.World = this.WorldMatrix;
@@ -76,6 +76,7 @@ namespace Runway.Components
                     }
                     effect.CurrentTechnique.Passes[0].End();
                     effect.End();
+                    effect.Dispose();
                     // Restore solid fill and zero bias so whatever is drawn after this overlay
                     // renders normally.
                     this.Renderer.GraphicsDevice.RenderState.FillMode = FillMode.Solid;

@@ -35,9 +35,7 @@ namespace Runway.Graphics.Shaders
         /// </summary>
         public object Value
         {
-            // This is separate storage from the generic subclass's Value, which hides it. Reads
-            // and writes through a ShaderParameter reference use this object slot, not the typed
-            // value.
+            // The generic subclass's typed Value reads and writes this same slot.
             get;
             set;
         }
@@ -53,9 +51,7 @@ namespace Runway.Graphics.Shaders
     {
         #region Class-level vars
         private string pName;
-        private Shader parentShader;
         private Type pType;
-        private T pValue;
         #endregion
 
         #region Constructors
@@ -80,7 +76,7 @@ namespace Runway.Graphics.Shaders
         public ShaderParameter(string parameterName, Shader ownerShader)
         {
             pName = parameterName;
-            parentShader = ownerShader;
+            ParentShader = ownerShader;
             pType = typeof(T);
         }
 
@@ -95,9 +91,9 @@ namespace Runway.Graphics.Shaders
         public ShaderParameter(string parameterName, T parameterValue, Shader ownerShader)
         {
             pName = parameterName;
-            parentShader = ownerShader;
+            ParentShader = ownerShader;
             pType = typeof(T);
-            pValue = parameterValue;
+            base.Value = parameterValue;
         }
         #endregion
 
@@ -131,10 +127,10 @@ namespace Runway.Graphics.Shaders
         /// </summary>
         public new T Value
         {
-            // This hides the base Value with `new`. Which property runs depends on the static type
-            // of the reference used.
-            get { return pValue; }
-            set { pValue = value; }
+            // This hides the base Value with `new`, but both use the base slot, so a read through
+            // either type gives the same value; an unset value reads as default(T).
+            get { return (T)(base.Value ?? default(T)); }
+            set { base.Value = value; }
         }
         #endregion
     }

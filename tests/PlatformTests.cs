@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.ComponentModel;
 using System.Linq;
 using Microsoft.Xna.Framework.Graphics;
 using ModelViewer.Platform;
@@ -19,7 +20,7 @@ namespace ModelViewer.Tests
         /// GetTypeFromFilename and its notification through Add(resource).
         /// </summary>
         [Fact]
-        public void FilesAreTypedByExtensionAndAddingNotifies()
+        public void FilesAreTypedByExtensionAndChangesNotify()
         {
             Assert.Equal(typeof(Model), SessionResource.GetTypeFromFilename("/models/tank.X"));
             Assert.Equal(typeof(Texture2D), SessionResource.GetTypeFromFilename("wood.png"));
@@ -32,14 +33,25 @@ namespace ModelViewer.Tests
             Assert.Equal("EffectProcessor", new SessionResource<Effect>().ContentProcessor);
             Assert.Null(new SessionResource<ModelMesh>().ContentProcessor);
 
+            // A view subscribes through the interface, which the typed resource implements again.
+            var model = new SessionResource<Model>("Model", "/models/tank.X");
+            var properties = new List<string>();
+            ((INotifyPropertyChanged)model).PropertyChanged += (s, e) => properties.Add(e.PropertyName);
+            model.Filename = "/models/jeep.x";
+            Assert.Equal(new[] { "Filename" }, properties);
+
             var resources = new SessionResourceCollection();
             var changes = new List<NotifyCollectionChangedAction>();
             resources.CollectionChanged += (s, e) => changes.Add(e.Action);
-            resources.Add(new SessionResource<Model>("Model", "/models/tank.X"));
+            resources.Add(model);
             Assert.Equal(NotifyCollectionChangedAction.Reset, Assert.Single(changes));
-            Assert.Equal("/models/tank.X", resources["Model"].Filename);
+            Assert.Equal("/models/jeep.x", resources["Model"].Filename);
             Assert.Throws<ArgumentNullException>(() => resources.Add("notes.txt", "notes.txt"));
             Assert.Single(changes);
+
+            Assert.True(resources.Remove("Model"));
+            resources.Clear();
+            Assert.Equal(3, changes.Count);
         }
 
         [Fact]
@@ -54,6 +66,7 @@ namespace ModelViewer.Tests
 
                 Assert.Equal(new[] { "Model", "LeftBox", "RightBox" }, manager.AllResources.Keys);
                 Assert.Equal(typeof(ModelMesh), manager.AllResources["LeftBox"].Type);
+                Assert.Same(((Model)model.Value).Meshes[0], manager.AllResources["LeftBox"].Value);
             });
         }
 

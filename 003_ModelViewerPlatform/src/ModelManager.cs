@@ -50,7 +50,8 @@ namespace ModelViewer.Platform
             ShaderLibraryBrowser = new ShaderLibrary();
 
             // Created here, but ContentManager is only created once the renderer has initialized,
-            // because it needs the renderer's service provider.
+            // because it needs the renderer's service provider, and anew after each build, so a
+            // rebuilt asset is not served from the last load's cache.
             ContentBuilder = new ContentBuilder();
         }
 
@@ -154,6 +155,7 @@ namespace ModelViewer.Platform
 
             if (ContentBuilder.Build())
             {
+               ContentManager = new ContentManager(ModelRenderer.Services, ContentBuilder.OutputDirectory);
                // "Model" is the name Load registers the model under. Model.Meshes[0] assumes the
                // model has at least one mesh.
                Model = ContentManager.Load<Model>("Model");
@@ -175,6 +177,7 @@ namespace ModelViewer.Platform
 
             if (ContentBuilder.Build())
             {
+                ContentManager = new ContentManager(ModelRenderer.Services, ContentBuilder.OutputDirectory);
                 if (resource.Type == typeof(Texture2D))
                     resource.Value = ContentManager.Load<Texture2D>(resource.Name);
                 else if (resource.Type == typeof(Effect))

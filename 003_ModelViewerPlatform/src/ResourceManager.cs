@@ -25,7 +25,7 @@ namespace ModelViewer.Platform
 
         /// <summary>
         /// Rebuilt on every get, and the same instance is returned, so an earlier result changes on
-        /// the next read. Clear raises no notification, but each Add raises Reset.
+        /// the next read. Clear and each Add raise Reset.
         /// </summary>
         public SessionResourceCollection AllResources
         {
@@ -45,7 +45,8 @@ namespace ModelViewer.Platform
                         // resource keys throw on Add.
                         foreach (var mesh in ((Model)resource.Value).Meshes)
                         {
-                            var o = new SessionResource<ModelMesh>();
+                            var o = new SessionResource<ModelMesh>(mesh.Name, String.Empty);
+                            o.Value = mesh;
                             allResources.Add(mesh.Name, o);
                         }
                     }

@@ -42,7 +42,13 @@ namespace ModelViewer.Platform
             Filename = filename;
         }
 
-        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+        // The interface, implemented again here, is given the base class's event, which the
+        // setters raise.
+        public new event System.ComponentModel.PropertyChangedEventHandler PropertyChanged
+        {
+            add { base.PropertyChanged += value; }
+            remove { base.PropertyChanged -= value; }
+        }
 
         public ImageSource Icon
         {
@@ -59,12 +65,20 @@ namespace ModelViewer.Platform
                 else
                     resIcon = ModelViewer.Resources.Properties.Resources.GenericFile;
 
-                // GetHbitmap allocates a new GDI bitmap on every get.
-                return Imaging.CreateBitmapSourceFromHBitmap(
-                    resIcon.GetHbitmap(),
-                    IntPtr.Zero,
-                    System.Windows.Int32Rect.Empty,
-                    System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+                // GetHbitmap allocates a new GDI bitmap on every get; it is deleted once copied.
+                IntPtr hBitmap = resIcon.GetHbitmap();
+                try
+                {
+                    return Imaging.CreateBitmapSourceFromHBitmap(
+                        hBitmap,
+                        IntPtr.Zero,
+                        System.Windows.Int32Rect.Empty,
+                        System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+                }
+                finally
+                {
+                    DeleteObject(hBitmap);
+                }
             }
         }
     }

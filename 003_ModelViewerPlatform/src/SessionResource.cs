@@ -160,6 +160,12 @@ namespace ModelViewer.Platform
             return null;
         }
 
+        /// <summary>
+        /// Frees a GDI bitmap handle, such as one from Bitmap.GetHbitmap.
+        /// </summary>
+        [System.Runtime.InteropServices.DllImport("gdi32.dll")]
+        internal static extern bool DeleteObject(IntPtr hObject);
+
         #endregion
 
         #region Event/event handlers.

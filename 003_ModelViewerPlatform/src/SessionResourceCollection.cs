@@ -8,7 +8,7 @@ namespace ModelViewer.Platform
 {
     /// <summary>
     /// Dictionary keyed by resource name that raises CollectionChanged so WPF views bound to it
-    /// refresh. Every Add raises Reset, since no item index is available to report.
+    /// refresh. Every change raises Reset, since no item index is available to report.
     /// </summary>
     public class SessionResourceCollection : IDictionary<string, SessionResource>, INotifyCollectionChanged
     {
@@ -26,6 +26,7 @@ namespace ModelViewer.Platform
             get { return innerList[key]; }
             set {
                 innerList[key] = value;
+                OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
             }
         }
 
@@ -96,13 +97,10 @@ namespace ModelViewer.Platform
             OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
         }
 
-        /// <summary>
-        /// Raises no CollectionChanged, so bound views keep showing the old items until the next
-        /// Add.
-        /// </summary>
         public void Clear()
         {
             innerList.Clear();
+            OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
         }
 
         public bool Contains(KeyValuePair<string, SessionResource> item)
@@ -116,19 +114,23 @@ namespace ModelViewer.Platform
         }
 
         /// <summary>
-        /// Raises no CollectionChanged either.
+        /// Raises Reset when the key was there.
         /// </summary>
         public bool Remove(string key)
         {
-            return innerList.Remove(key);
+            if (!innerList.Remove(key))
+                return false;
+
+            OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
+            return true;
         }
 
         /// <summary>
-        /// Removes by key only; the value in item is not compared.
+        /// Removes only when both the key and the value match.
         /// </summary>
         public bool Remove(KeyValuePair<string, SessionResource> item)
         {
-            return innerList.Remove(item.Key);
+            return Contains(item) && Remove(item.Key);
         }
 
         public IEnumerator<KeyValuePair<string, SessionResource>> GetEnumerator()

@@ -23,8 +23,6 @@ namespace ModelViewer.Platform.Controls
 
         public ColorBox()
         {
-            // Lets the template bind directly to this control's own properties.
-            DataContext = this;
         }
 
         public Color Color
@@ -44,6 +42,9 @@ namespace ModelViewer.Platform.Controls
             // The template must supply a Border named PART_Border, because the click handler is
             // attached to it directly.
             PART_Border = GetTemplateChild("PART_Border") as Border;
+            // Lets the template bind directly to this control's own properties, while the control
+            // keeps the DataContext it inherits for the page's bindings.
+            PART_Border.DataContext = this;
             PART_Border.MouseLeftButtonDown += new MouseButtonEventHandler(PART_Border_MouseLeftButtonDown);
 
         }

@@ -39,8 +39,9 @@ namespace ModelViewer.Platform.Controls
             {
                 var fileInfo = new FileInfo(ofd.FileName);
 
-                // Keyed by file name without its folder, so adding two files with the same name
-                // from different folders throws.
+                // Keyed by file name without its folder, so a file added again, or another with
+                // the same name from a different folder, replaces the earlier entry.
+                ModelManager.SessionResources.Remove(fileInfo.Name);
                 ModelManager.SessionResources.Add(fileInfo.Name, fileInfo.FullName);
                 var build = ModelManager.BuildResource(ModelManager.SessionResources[fileInfo.Name]);
                 // BuildResource already sets Value; this assignment writes the same value again.

@@ -54,6 +54,7 @@ namespace QUAVELIX.Windows.Presentation
             set
             {
                 startingColor = value;
+                selectedColor = value;
                 cPicker.SelectedColor = value;
                 okButton.IsEnabled = false;
             }
